@@ -118,7 +118,7 @@ public static class Input {
 public static class Application {
 	public static string loadedLevelName { get; private set; }
 	public static void LoadLevel(string name) => Engine.next = name;
-	internal static void Load(string name) { loadedLevelName = name; Engine.all.Clear(); Engine.scenes[name](); }
+	internal static void Load(string name) { loadedLevelName = name; Engine.all.Clear(); Physics.contacts.Clear(); Engine.scenes[name](); }
 }
 
 // The host's side of the stand-in: scenes by name, a frame at a time, keys and axes.
@@ -138,8 +138,10 @@ public static class Engine {
 		Time.time += Time.deltaTime;
 		var bs = Object.FindObjectsOfType<MonoBehaviour>();
 		foreach (var b in bs) if (!b.started) { b.started = true; Send(b, "Start"); }
-		for (fixedclock += Time.deltaTime; fixedclock >= Time.fixedDeltaTime; fixedclock -= Time.fixedDeltaTime)
+		for (fixedclock += Time.deltaTime; fixedclock >= Time.fixedDeltaTime; fixedclock -= Time.fixedDeltaTime) {
 			foreach (var b in bs) Send(b, "FixedUpdate");
+			Physics.Step();
+		}
 		foreach (var b in bs) Send(b, "Update");
 		foreach (var b in bs) Send(b, "LateUpdate");
 		foreach (var g in dead) { g.transform.parent = null; Remove(g); }
@@ -148,6 +150,9 @@ public static class Engine {
 		if (next != null) { Load(next); next = null; }
 	}
 	static void Remove(GameObject g) { all.Remove(g); g.transform.kids.ForEach(t => Remove(t.gameObject)); }
+	internal static void Message(GameObject g, string message, object arg) {
+		foreach (var b in g.comps.OfType<MonoBehaviour>().ToArray()) Send(b, message, arg);
+	}
 	internal static void Send(Component b, string message, object arg = null) {
 		if (b.gameObject.activeInHierarchy)
 			b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, arg == null ? null : new[] { arg });
