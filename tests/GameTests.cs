@@ -127,7 +127,7 @@ public class GameTests {
 		Assert.Equal(3, hero.score);
 		gc.SpawnPowerup(new Vector3(-10, 1, 10));
 		Run(490);
-		One<pickup>();
+		Assert.Single(Object.FindObjectsOfType<pickup>());
 		Run(20);
 		Assert.Empty(Object.FindObjectsOfType<pickup>());
 	}

@@ -31,7 +31,7 @@ public class GameObject : Object {
 	public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
 	public bool CompareTag(string t) => tag == t;
 	public void SetActive(bool value) => on = value;
-	public bool activeInHierarchy => on && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+	internal bool activeInHierarchy => on && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 	internal GameObject Clone(Dictionary<object, object> map) {
 		var c = new GameObject(name) { tag = tag, on = on };
 		map[this] = c;

@@ -31,8 +31,8 @@ public struct Vector2 {
 }
 
 public struct Quaternion {
-	public float x, y, z, w;
-	public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+	internal float x, y, z, w;
+	internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 	internal Quaternion inverse => new Quaternion(-x, -y, -z, w);
 	public static Quaternion AngleAxis(float deg, Vector3 axis) {
