@@ -37,15 +37,15 @@ public class gamecontroller : MonoBehaviour {
 			go = (GameObject) Instantiate(enemy,pos,transform.rotation);
 			badguy bg=go.transform.FindChild("root").gameObject.GetComponent<badguy>();
 			bg.target=hero;
-			int hero_score = hero.GetComponent<mainguy>().GetScore()/5;
-			if(hero_score>=magros.Length){
-				hero_score=magros.Length-1;
+			int tier = hero.GetComponent<mainguy>().GetScore()/5;
+			if(tier>=magros.Length){
+				tier=magros.Length-1;
 			}
 			Vector3 enemy_scale =go.transform.localScale;
-			go.transform.localScale=enemy_scale*(1+0.2F*hero_score);
-			bg.agro=magros[hero_score];
-			bg.reach=mreaches[hero_score];
-			bg.speed=mspeeds[hero_score];
+			go.transform.localScale=enemy_scale*(1+0.2F*tier);
+			bg.agro=magros[tier];
+			bg.reach=mreaches[tier];
+			bg.speed=mspeeds[tier];
 			bg.fakedrag =0.9F;
 			bg.controller=this;
 		}
