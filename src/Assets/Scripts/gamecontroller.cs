@@ -58,7 +58,7 @@ public class gamecontroller : MonoBehaviour {
 	}
 	public void MakeHammer(Vector3 position){
 		position.y=1.0F;
-		GameObject go = (GameObject) Instantiate(prefabhammer,position,transform.rotation);
+		Instantiate(prefabhammer,position,transform.rotation);
 
 	}
 }
