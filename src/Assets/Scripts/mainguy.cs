@@ -165,9 +165,8 @@ public class mainguy : MonoBehaviour {
 		newpos.y+=(1-swingvar)*0.5f;
 		puppet.transform.position=newpos;
 		if(swingvar==0){
-			float h =velocity.magnitude;
 			velocity.y=0;
-			h = velocity.magnitude;
+			float h = velocity.magnitude;
 			puppet.transform.localRotation=Quaternion.identity;
 			Vector3 axis =Vector3.Cross(velocity,Vector3.up).normalized;
 			if(velocity.magnitude>0)
