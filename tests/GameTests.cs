@@ -1,4 +1,4 @@
-// Tests of the game's jobs: the example's scenes, with the scripts, run frame by frame in the engine's stand-in.
+// Tests of the game: the example's scenes, with the scripts, run frame by frame in the engine's stand-in.
 using System;
 using System.Linq;
 using UnityEngine;
